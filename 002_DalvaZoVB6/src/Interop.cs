@@ -1,0 +1,60 @@
+using System;
+namespace DalvaZoVB6
+{
+	public class Interop
+	{
+		/// <summary>
+		/// Returns true when the folder already existed or was created.
+		/// </summary>
+		private bool CreateDirectoryIfDNE(string filePath)
+		{
+			bool isCreated = true;
+			System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
+			if (!fileInfo.Directory.Exists)
+			{
+				isCreated = false;
+				System.IO.DirectoryInfo dirInfo = System.IO.Directory.CreateDirectory(fileInfo.Directory.FullName);
+				isCreated = dirInfo.Exists;
+				dirInfo = null;
+
+			}
+			fileInfo = null;
+			return isCreated;
+		}
+		public bool CreateAnnotationImage(string ABSLocation, string exportToFile, double mag_power, double pxerr, double pxpermm, double pyerr, double pypermm)
+		{
+			try
+			{
+				DalvaZo.cDoc X = new DalvaZo.cDoc();
+
+				X.ABSLocation = ABSLocation;
+				X.mag_power = mag_power;
+				X.pxerr = pxerr;
+				X.pxpermm = pxpermm;
+				X.pyerr = pyerr;
+				X.pypermm = pypermm;
+
+				DalvaZo.Document D = new DalvaZo.Document(X);
+				System.Drawing.Image img = D.Open(true);
+
+				if (CreateDirectoryIfDNE(exportToFile))
+				{
+					img.Save(exportToFile);
+				}
+
+				img.Dispose();
+				img = null;
+
+				// Reports whether the file exists, not whether this call wrote it; a file left
+				// from an earlier export still yields true even when the directory step returned
+				// false and Save was skipped.
+				return System.IO.File.Exists(exportToFile);
+			}
+			catch (Exception)
+			{
+				// Any exception, including a failed open or save, is reported as false.
+				return false;
+			}
+		}
+	}
+}
