@@ -191,8 +191,8 @@ namespace DalvaZo
 
             for (iPair = 1; iPair <= halfOfPairs; iPair++)
             {
-                ed1_tmp = ed[left_most_edge];
-                PolygonSize += (long)(ed[left_most_edge + iPair].x - ed1_tmp.x);
+                ed1_tmp = ed[left_most_edge + 2 * iPair - 2];
+                PolygonSize += (long)(ed[left_most_edge + 2 * iPair - 1].x - ed1_tmp.x);
             }
         }
 

@@ -134,7 +134,7 @@ namespace NetManager
             sog.AppendString(FID_OBJ_OBJ_ID, GlobalId);
 
 			sog.AppendNumber(FID_OBJPENWIDTH, PenWidth);
-			sog.AppendNumber(FID_OBJCOLOR, (uint)Color.ToArgb()); 
+			sog.AppendNumber(FID_OBJCOLOR, (uint)ColorTranslator.ToWin32(Color)); 
 
 			sog.AppendBinary(FID_OBJFONT, (uint)LogFont.Length, LogFont); 
 			sog.AppendNumber(FID_OBJSELSTATUS, 0); 

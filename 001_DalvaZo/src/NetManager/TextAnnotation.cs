@@ -1,4 +1,3 @@
-using BusinessArtifacts;
 using SodStream;
 using System.Drawing;
 
