@@ -237,9 +237,9 @@ namespace SOPToSOE
             try
             {
                 //CoCreate Word
-                Microsoft.Office.Interop.Word.Application app = (Microsoft.Office.Interop.Word.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                Microsoft.Office.Interop.Word.Application app = (Microsoft.Office.Interop.Word.Application)Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
                 //CoCreate Document
-                Microsoft.Office.Interop.Word.Document doc = (Microsoft.Office.Interop.Word.Document)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00020906-0000-0000-C000-000000000046")));
+                Microsoft.Office.Interop.Word.Document doc = (Microsoft.Office.Interop.Word.Document)Microsoft.VisualBasic.Interaction.CreateObject("Word.Document");
 
                 //create params
                 Object filename = newFileFullPath;

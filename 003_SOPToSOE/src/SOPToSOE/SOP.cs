@@ -91,34 +91,28 @@ namespace SOPToSOE
 
         public void CreateManagerInstance()
         {
-            // A null type means the ProgID is not registered; g_ManagerApplication then stays as
-            // it was.
-            Type typeFromProgID = Type.GetTypeFromProgID("manager.Application.1");
-            if (!(typeFromProgID == null))
+            // Any running "manager" process is killed before a new COM instance is made, so a
+            // user's open session is lost as well.
+            CloseManagerIfRunning();
+            try
             {
-                // Any running "manager" process is killed before a new COM instance is made, so a
-                // user's open session is lost as well.
-                CloseManagerIfRunning();
-                try
+                // CreateObject activates the COM class on Windows and, under Mono, the class in
+                // the program's folder whose ProgId fits; it throws when no class is registered
+                // under that ProgID, and g_ManagerApplication then stays as it was.
+                g_ManagerApplication = Microsoft.VisualBasic.Interaction.CreateObject("manager.Application.1");
+                if (g_ManagerApplication != null)
                 {
-                    g_ManagerApplication = Activator.CreateInstance(typeFromProgID);
-                    if (g_ManagerApplication != null)
-                    {
-                        SF.WriteStatus("SOP instance created", StatusFeedback.LoggingType.Info);
-                    }
-                    else
-                    {
-                        SF.WriteStatus("Could not create SOP instance", StatusFeedback.LoggingType.Error);
-                    }
+                    SF.WriteStatus("SOP instance created", StatusFeedback.LoggingType.Info);
                 }
-                catch (Exception e)
+                else
                 {
-                    SF.WriteStatus(e.ToString(), StatusFeedback.LoggingType.Error);
+                    SF.WriteStatus("Could not create SOP instance", StatusFeedback.LoggingType.Error);
                 }
             }
-            else
+            catch (Exception e)
             {
                 SF.WriteStatus("SOP type not found... is it installed?", StatusFeedback.LoggingType.Error);
+                SF.WriteStatus(e.ToString(), StatusFeedback.LoggingType.Error);
             }
         }
 

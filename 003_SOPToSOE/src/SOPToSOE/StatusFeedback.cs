@@ -225,7 +225,7 @@ namespace SOPToSOE
         /// Marshals onto the UI thread when called from a worker thread, because the log box and
         /// labels may only be touched there. Invoke blocks until the UI thread has run the call.
         /// </summary>
-        public void WriteStatus(String status, LoggingType logType)
+        public void WriteStatus(String status, LoggingType logType = LoggingType.Info)
         {
             if (mainForm.InvokeRequired)
             {

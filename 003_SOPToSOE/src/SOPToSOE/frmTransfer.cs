@@ -8,8 +8,8 @@ using System.Net.Http.Headers;
 using System.Reflection;
 using System.Windows.Forms;
 using ADODB;
-using MiteRen.RESTApi.v5.CRACRequest;
-using MiteRen.RESTApi.v5.CRACResponse;
+using static MiteRen.RESTApi.v5.CRACRequest;
+using static MiteRen.RESTApi.v5.CRACResponse;
 
 namespace SOPToSOE
 {
