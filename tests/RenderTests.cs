@@ -30,7 +30,7 @@ namespace Tests
             return image;
         }
 
-        public static void AssertNear(Color expected, Color actual)
+        internal static void AssertNear(Color expected, Color actual)
         {
             Assert.True(Math.Abs(expected.R - actual.R) < 60 && Math.Abs(expected.G - actual.G) < 60 && Math.Abs(expected.B - actual.B) < 60,
                 $"expected {expected}, got {actual}");
