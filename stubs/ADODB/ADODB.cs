@@ -53,15 +53,10 @@ namespace ADODB
             Sqlite.Open();
         }
 
-        public void Close()
-        {
-            Sqlite.Close();
-        }
     }
 
     public class Parameter
     {
-        public string Name { get; set; }
         public object Value { get; set; }
     }
 
@@ -83,7 +78,7 @@ namespace ADODB
 
         public Parameter CreateParameter(string Name, DataTypeEnum Type, ParameterDirectionEnum Direction, int Size, object Value)
         {
-            return new Parameter { Name = Name, Value = Value };
+            return new Parameter { Value = Value };
         }
     }
 

@@ -30,16 +30,14 @@ namespace Leadtools.Annotations
         HitTest
     }
 
+    /// <summary>
+    /// Every length is in pixels, so the converter has nothing to convert.
+    /// </summary>
     public class AnnUnitConverter
     {
         public AnnUnitConverter(float dpiX, float dpiY)
         {
-            DpiX = dpiX;
-            DpiY = dpiY;
         }
-
-        public float DpiX { get; private set; }
-        public float DpiY { get; private set; }
     }
 
     [Serializable]
