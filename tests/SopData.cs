@@ -12,38 +12,34 @@ namespace Tests
     /// </summary>
     public static class SopData
     {
-        private static readonly object Lock = new object();
         private static string _folder;
 
         public static string Folder
         {
             get
             {
-                lock (Lock)
+                if (_folder == null)
                 {
-                    if (_folder == null)
+                    string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/SOP/data");
+                    _folder = Path.Combine(Path.GetTempPath(), "sop-tests-" + Guid.NewGuid().ToString("N"));
+                    foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
                     {
-                        string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/SOP/data");
-                        _folder = Path.Combine(Path.GetTempPath(), "sop-tests-" + Guid.NewGuid().ToString("N"));
-                        foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-                        {
-                            string target = Path.Combine(_folder, file.Substring(source.Length + 1));
-                            Directory.CreateDirectory(Path.GetDirectoryName(target));
-                            File.Copy(file, target);
-                        }
-                        using (var connection = new SqliteConnection("Data Source=" + Path.Combine(_folder, "sop.db")))
-                        {
-                            connection.Open();
-                            using (SqliteCommand command = connection.CreateCommand())
-                            {
-                                command.CommandText = File.ReadAllText(Path.Combine(_folder, "sop.sql"));
-                                command.ExecuteNonQuery();
-                            }
-                        }
-                        Environment.SetEnvironmentVariable("SOP_DATA", _folder);
+                        string target = Path.Combine(_folder, file.Substring(source.Length + 1));
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        File.Copy(file, target);
                     }
-                    return _folder;
+                    using (var connection = new SqliteConnection("Data Source=" + Path.Combine(_folder, "sop.db")))
+                    {
+                        connection.Open();
+                        using (SqliteCommand command = connection.CreateCommand())
+                        {
+                            command.CommandText = File.ReadAllText(Path.Combine(_folder, "sop.sql"));
+                            command.ExecuteNonQuery();
+                        }
+                    }
+                    Environment.SetEnvironmentVariable("SOP_DATA", _folder);
                 }
+                return _folder;
             }
         }
 
