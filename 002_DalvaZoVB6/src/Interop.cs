@@ -35,15 +35,13 @@ namespace DalvaZoVB6
 				X.pypermm = pypermm;
 
 				DalvaZo.Document D = new DalvaZo.Document(X);
-				System.Drawing.Image img = D.Open(true);
-
-				if (CreateDirectoryIfDNE(exportToFile))
+				using (System.Drawing.Image img = D.Open(true))
 				{
-					img.Save(exportToFile);
+					if (CreateDirectoryIfDNE(exportToFile))
+					{
+						img.Save(exportToFile);
+					}
 				}
-
-				img.Dispose();
-				img = null;
 
 				// Reports whether the file exists, not whether this call wrote it; a file left
 				// from an earlier export still yields true even when the directory step returned
