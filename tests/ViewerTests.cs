@@ -26,9 +26,9 @@ namespace Tests
             return manager;
         }
 
-        private static void Click(RasterImageViewer viewer, int x, int y)
+        private static void Click(RasterImageViewer viewer, int x, int y, string mouseEvent = "OnMouseDown")
         {
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+            typeof(Control).GetMethod(mouseEvent, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(viewer, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
@@ -37,8 +37,15 @@ namespace Tests
         {
             SoAnnManager manager = BindViewer(out RasterImageViewer viewer);
             Assert.Equal(2, manager._container.Objects.Count);
+            // A band around both markings puts them in a temporary group; a third one lies beside it.
+            var third = (AnnObject)manager._container.Objects[0].Clone();
+            Click(viewer, 5, 5);
+            Click(viewer, 195, 145, "OnMouseMove");
+            Click(viewer, 195, 145, "OnMouseUp");
+            manager._container.Objects.Add(third);
 
             manager.SelectAll();
+            Assert.Equal(3, ((AnnGroupObject)manager._container.Objects.Single()).Objects.Count);
             manager.Delete();
 
             Assert.Empty(manager._container.Objects);

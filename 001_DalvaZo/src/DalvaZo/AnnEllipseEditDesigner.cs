@@ -27,13 +27,13 @@ namespace DalvaZo
         }
 
         /// <summary>
-        /// Reports three control points while the location array holds only two.
+        /// One control point for each corner that GetControlPointsLocation gives.
         /// </summary>
         public override int ControlPointCount
         {
             get
             {
-                return 3;
+                return 2;
             }
         }
 

@@ -36,8 +36,8 @@ namespace DalvaZo
             y = endY - ancorY;
             radius = Math.Sqrt(x * x + y * y) / 2;
 
-            double midX = Math.Abs(endX + ancorX) / 2.0;
-            double midY = Math.Abs(endY + ancorY) / 2.0;
+            double midX = (endX + ancorX) / 2.0;
+            double midY = (endY + ancorY) / 2.0;
 
             nAncorX = (int)(midX - radius);
             nAncorY = (int)(midY - radius);

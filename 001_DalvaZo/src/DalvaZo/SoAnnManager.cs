@@ -840,6 +840,9 @@ namespace DalvaZo
         {
             if (_container != null && CanSelectAll)
             {
+                // The current edit ends first, so a temporary group in it is ungrouped and its
+                // objects are grouped again one by one.
+                EndEditDesigner(false);
                 // Several objects: all of them move into one temporary group, which is edited as a
                 // single selection.
                 if (_container.Objects.Count > 1)

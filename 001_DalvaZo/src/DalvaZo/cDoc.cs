@@ -27,9 +27,7 @@ namespace DalvaZo
                 System.IO.FileInfo fi = new System.IO.FileInfo(_ABSLocation);
                 if (fi.Extension.Length > 0)
                 {
-                    // Replace changes every occurrence of the extension text in the path, not only
-                    // the last one.
-                    return _ABSLocation.Replace(fi.Extension, ".soa");
+                    return System.IO.Path.ChangeExtension(_ABSLocation, ".soa");
                 }
                 else
                 {

@@ -74,7 +74,7 @@ namespace NetManager
                 LOGFONT LogFontD = new LOGFONT();
 
                 LogFontD.lfHeight = GetInt(0);
-                LogFontD.lfWeight = GetInt(4);
+                LogFontD.lfWidth = GetInt(4);
                 LogFontD.lfEscapement = GetInt(8);
                 LogFontD.lfOrientation = GetInt(12);
                 LogFontD.lfWeight = GetInt(16);
