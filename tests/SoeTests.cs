@@ -104,7 +104,7 @@ namespace Tests
             sf.WriteProgress(1, 1, 2, 3);
             Assert.Equal("Progress: 2/3 Folders Processed", progress.Text);
             sf.WriteProgress(2, 4, 2, 3, 5, 6);
-            Assert.Equal("Progress2/4: 2/3 Folders Processed AND 5/6 Documents Processed", progress.Text);
+            Assert.Equal("Progress 2/4: 2/3 Folders Processed AND 5/6 Documents Processed", progress.Text);
         }
 
         [Fact]
@@ -119,6 +119,17 @@ namespace Tests
             Assert.Equal("error one" + Environment.NewLine, status.Text);
             string logFolder = Path.GetDirectoryName((string)typeof(StatusFeedback).GetProperty("LogPath", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sf));
             Assert.Equal(new[] { "info one", "error one", "error two" }, File.ReadAllLines(Path.Combine(logFolder, "SOPToSOELog.txt")));
+        }
+
+        [Fact]
+        public void RunWorkerCompleted_ReportsTheErrorThatStoppedTheTransfer()
+        {
+            var form = new frmTransfer { gSF = SopData.Feedback(out TextBox status) };
+            form.gSF.TimerStart();
+            typeof(frmTransfer).GetMethod("bw_RunWorkerCompleted", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { form.bw, new System.ComponentModel.RunWorkerCompletedEventArgs(null, new InvalidCastException("BIRTHDATE"), false) });
+
+            Assert.Contains("System.InvalidCastException: BIRTHDATE", status.Text);
         }
     }
 }

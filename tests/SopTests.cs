@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using SOPToSOE;
@@ -35,6 +36,9 @@ namespace Tests
             Assert.Equal(("Alice", "Brown", "Unknown", new DateTime(1899, 12, 30)), (described.Firstname, described.Lastname, described.Gender, described.DateOfBirth));
             Assert.Equal(new DateTime(1899, 12, 30), described.CreatedDt);
             Assert.Contains("Could not locate any MED01 or SOFORM01 records in xdoc with fld_id= F0003", status.Text);
+            // Each patient's database connection is closed once its demographics are read.
+            Process ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.DoesNotContain("sop.db", ls.StandardOutput.ReadToEnd());
         }
 
         [Fact]
@@ -77,6 +81,7 @@ namespace Tests
             Assert.False(File.Exists(exported["D0004"] + "temp"));
             Assert.EndsWith(".txt", exported["D0005"]);
             Assert.Equal("", exported["D0006"]);
+            Assert.EndsWith(".txt", exported["D0007"]);
             Assert.Contains("Unable to find file: " + Path.Combine(SopData.Folder, "documents", "A0003/lost.pdf"), status.Text);
         }
 
@@ -97,6 +102,7 @@ namespace Tests
             Assert.Equal(new DateTime(2024, 3, 15, 14, 5, 9), Helpers.GetDateTimeFromString("20240315", "14:05:09 PM"));
             Assert.Equal(new DateTime(2024, 3, 15), Helpers.GetDateTimeFromString("20240315", "14:05"));
             Assert.Equal(default(DateTime), Helpers.GetDateTimeFromString("2024-03-15", ""));
+            Assert.Equal(default(DateTime), Helpers.GetDateTimeFromString("00000000", ""));
             Assert.True(Helpers.IsEmptyDate(Helpers.GetDateTimeFromString("not a date")));
             Assert.True(Helpers.IsEmptyDate(new DateTime(1899, 12, 30)));
             Assert.Equal(0, Helpers.SafeStringToIntWithAddIfSuccess("x", 5));

@@ -53,6 +53,10 @@ namespace ADODB
             Sqlite.Open();
         }
 
+        public void Close()
+        {
+            Sqlite.Close();
+        }
     }
 
     public class Parameter

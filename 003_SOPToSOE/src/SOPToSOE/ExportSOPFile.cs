@@ -234,10 +234,11 @@ namespace SOPToSOE
 
         private static bool RemoveNewFilePassword(string newFileFullPath) //opens the protected legacy .doc and saves it again without passwords
         {
+            Microsoft.Office.Interop.Word.Application app = null;
             try
             {
                 //CoCreate Word
-                Microsoft.Office.Interop.Word.Application app = (Microsoft.Office.Interop.Word.Application)Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
+                app = (Microsoft.Office.Interop.Word.Application)Microsoft.VisualBasic.Interaction.CreateObject("Word.Application");
                 //CoCreate Document
                 Microsoft.Office.Interop.Word.Document doc = (Microsoft.Office.Interop.Word.Document)Microsoft.VisualBasic.Interaction.CreateObject("Word.Document");
 
@@ -246,6 +247,8 @@ namespace SOPToSOE
                 Object pass = "<DOCUMENT_PASSWORD>";
                 Object wordPass = "<WRITE_PASSWORD>";
                 Object objMissing = System.Reflection.Missing.Value;
+                // The co-created document is closed before Open hands back the opened one.
+                doc.Close(ref objMissing, ref objMissing, ref objMissing);
 
                 //  Open the Word Document
                 doc = app.Documents.Open(ref filename
@@ -308,6 +311,9 @@ namespace SOPToSOE
             catch (Exception e)
             {
                 gSF.WriteStatus(e.ToString(), StatusFeedback.LoggingType.Error);
+                // Word is quit when opening, saving or closing failed, so no hidden Word stays.
+                Object objMissing = System.Reflection.Missing.Value;
+                if (app != null) app.Quit(ref objMissing, ref objMissing, ref objMissing);
             }
             return false;
         }
@@ -329,16 +335,12 @@ namespace SOPToSOE
 
             //get extension from description
             filePath = document.GetField("Descript").Trim();
-            fi = new FileInfo(filePath);
-            tempExt = fi.Extension;
-            fi = null;
+            tempExt = Path.GetExtension(filePath);
             if (!string.IsNullOrEmpty(tempExt)) return tempExt.ToLower();
 
             //get extension from source
             string src = document.GetField("Source").Trim();
-            fi = new FileInfo(src);
-            tempExt = fi.Extension;
-            fi = null;
+            tempExt = Path.GetExtension(src);
             if (!string.IsNullOrEmpty(tempExt)) return tempExt.ToLower();
 
             //now try doc type
@@ -400,7 +402,7 @@ namespace SOPToSOE
                             // is nothing to replace.
                             if (fi.Extension.Length > 0) //prevent match oof .
                             {
-                                final = tifFile.Replace(fi.Extension, ".soa");
+                                final = Path.ChangeExtension(tifFile, ".soa");
                             }
                             else
                             {

@@ -35,9 +35,10 @@ namespace SOPToSOE
                 intMonth = SafeStringToIntWithAddIfSuccess(d.Substring(4, 2), 0);
                 intDate = SafeStringToIntWithAddIfSuccess(d.Substring(6, 2), 0);
 
-                // A non-numeric part parses to 0, and a zero or out-of-range month or day makes
-                // this constructor throw.
-                datetime = new DateTime(intYear, intMonth, intDate);
+                // A non-numeric part parses to 0; a blank or zero date such as "00000000" keeps
+                // default(DateTime), while an out-of-range month or day makes the constructor throw.
+                if (intYear > 0 && intMonth > 0 && intDate > 0)
+                    datetime = new DateTime(intYear, intMonth, intDate);
             }
 
 

@@ -28,7 +28,7 @@ namespace SOPToSOE
                     {
                         // Only the first processor is used, so the device ID stays the same on
                         // multi-socket machines.
-                        _DeviceID = mo["ProcessorId"].ToString();
+                        _DeviceID = Convert.ToString(mo["ProcessorId"]);
                         break;
                     }
                 }

@@ -278,7 +278,7 @@ namespace SOPToSOE
                 // Otherwise the label reads "Progress: x/y Folders Processed".
                 string docString = ": ";
                 if (totalOperations > 1)
-                    docString = currentOperation.ToString() + "/" + totalOperations.ToString() + ": ";
+                    docString = " " + currentOperation.ToString() + "/" + totalOperations.ToString() + ": ";
 
                 // A totalDocuments of 0 means document counts are left off the label.
                 if (totalDocuments == 0)

@@ -27,6 +27,8 @@ namespace SOPToSOE
         private string SOEPassword { get; set; }
         private string SOPUsername { get; set; }
         private string SOPPassword { get; set; }
+        private string DocPath { get; set; }
+        private string FolderStartPosition { get; set; }
         public BackgroundWorker bw  = new BackgroundWorker();
 
         #endregion
@@ -47,6 +49,8 @@ namespace SOPToSOE
             this.SOEPassword = this.txtSOEPassword.Text;
             this.SOPUsername = this.txtSOPUsername.Text;
             this.SOPPassword = this.txtSOPPassword.Text;
+            this.DocPath = this.txtDocPath.Text;
+            this.FolderStartPosition = this.textBox1.Text;
 
             // The timer starts before the worker so the duration covers login; later pauses
             // exclude time spent in dialogs.
@@ -185,9 +189,9 @@ namespace SOPToSOE
                     this.gSF.CountFolders = 0;
                     int startFolderPos = 0;
                     // Set starting position if there is one
-                    if (!String.IsNullOrEmpty(this.textBox1.Text))
+                    if (!String.IsNullOrEmpty(this.FolderStartPosition))
                     {
-                        if (Int32.TryParse(this.textBox1.Text, out startFolderPos))
+                        if (Int32.TryParse(this.FolderStartPosition, out startFolderPos))
                         {
                             // folderPos is set before CatchUp, and both counters start at the same
                             // position, so progress and ETA count from there; for example, a start
@@ -277,7 +281,7 @@ namespace SOPToSOE
 
         private String AskUserForDocPath()
         {
-            return this.txtDocPath.Text;
+            return this.DocPath;
         }
 
 
@@ -413,6 +417,7 @@ namespace SOPToSOE
                 }
                 // Get SOP Demographics Fields and overwrite if perent has fill them in with something
                 this.FillPatientDemographics(this, folder);
+                this._gcn_SO.Close();
                 // Only "m" and "f" in either case are translated; any other value is sent as it
                 // is.
                 if (!String.IsNullOrEmpty(this.Gender))
@@ -903,10 +908,12 @@ namespace SOPToSOE
         #region Background worker
 
         /// <summary>
-        /// This runs on the UI thread, so controls can be re-enabled directly.
+        /// This runs on the UI thread, so controls can be re-enabled directly; an error that
+        /// stopped the worker is reported.
         /// </summary>
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null) this.gSF.WriteStatus(e.Error.ToString(), StatusFeedback.LoggingType.Error);
             this.gSF.TimerStop();
             this.EnableInputs();
         }

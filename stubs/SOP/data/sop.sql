@@ -23,7 +23,8 @@ INSERT INTO XDOC VALUES
   ('D0003', 'F0002', 'SOFORM01', 'T-CONSENT', '', 'Consent form', '', '20240401', '09:16:00 AM', '', '', '', '', '', '', '0', 0),
   ('D0004', 'F0002', 'report', '', 'A0002/report.doc', 'Surgery report', '', '20240402', '14:05:00 PM', '', '', '', '', '', '', '0', 0),
   ('D0005', 'F0002', 'note', '', 'A0002/NOTE0005', 'Follow-up notes.txt', '', '20240403', '08:45:00 AM', '', '', '', '', '', '', '0', 0),
-  ('D0006', 'F0003', 'report', '', 'A0003/lost.pdf', 'Lost letter', '', '20240501', '12:00:00 PM', '', '', '', '', '', '', '0', 0);
+  ('D0006', 'F0003', 'report', '', 'A0003/lost.pdf', 'Lost letter', '', '20240501', '12:00:00 PM', '', '', '', '', '', '', '0', 0),
+  ('D0007', 'F0002', 'note', '', 'A0002/NOTE0005', '', 'letter.txt', '00000000', '', '', '', '', '', '', '', '0', 0);
 
 INSERT INTO MED01 VALUES ('F0001', 'Jane', 'Doe', '1980-05-17', 'f');
 INSERT INTO FORMDEF VALUES ('T-CONSENT', 'BRALATRACONSENTF2010070310581910');
