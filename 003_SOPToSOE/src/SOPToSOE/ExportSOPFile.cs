@@ -235,6 +235,7 @@ namespace SOPToSOE
         private static bool RemoveNewFilePassword(string newFileFullPath) //opens the protected legacy .doc and saves it again without passwords
         {
             Microsoft.Office.Interop.Word.Application app = null;
+            Object objMissing = System.Reflection.Missing.Value;
             try
             {
                 //CoCreate Word
@@ -246,7 +247,6 @@ namespace SOPToSOE
                 Object filename = newFileFullPath;
                 Object pass = "<DOCUMENT_PASSWORD>";
                 Object wordPass = "<WRITE_PASSWORD>";
-                Object objMissing = System.Reflection.Missing.Value;
                 // The co-created document is closed before Open hands back the opened one.
                 doc.Close(ref objMissing, ref objMissing, ref objMissing);
 
@@ -312,7 +312,6 @@ namespace SOPToSOE
             {
                 gSF.WriteStatus(e.ToString(), StatusFeedback.LoggingType.Error);
                 // Word is quit when opening, saving or closing failed, so no hidden Word stays.
-                Object objMissing = System.Reflection.Missing.Value;
                 if (app != null) app.Quit(ref objMissing, ref objMissing, ref objMissing);
             }
             return false;
