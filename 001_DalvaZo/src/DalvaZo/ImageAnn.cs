@@ -46,31 +46,31 @@ namespace DalvaZo
 						// Other field ids are loaded and then ignored.
 						switch (nfid)
 						{
-							case 1:
+							case SOD_BLOCKBEGIN:
 								{
 									ushort bt = 0;
 									sog.GetBlockType(ref bt);
 									// Only object blocks hold annotations; every other block is
 									// skipped whole so the next field lines up.
-									if (bt == 0x200) //CAT_OBJ
+									if (bt == CAT_OBJ)
 										GetSingleDocumentObject(sog, ref annotationList);
 									else sog.SkipBlock();
 								}
 								break;
-							case 257:
+							case SOD_BLOCKBEGIN | CAT_DOC:
 								{
 									ushort bt = 0;
 									sog.GetBlockType(ref bt);
-									if (bt == 0x200) //CAT_OBJ
+									if (bt == CAT_OBJ)
 										GetSingleDocumentObject(sog, ref annotationList);
 									else sog.SkipBlock();
 								}
 								break;
-							case 513:
+							case SOD_BLOCKBEGIN | CAT_OBJ:
 								{
 									ushort bt = 0;
 									sog.GetBlockType(ref bt);
-									if (bt == 0x200) //CAT_OBJ
+									if (bt == CAT_OBJ)
 										GetSingleDocumentObject(sog, ref annotationList);
 									else sog.SkipBlock();
 								}
