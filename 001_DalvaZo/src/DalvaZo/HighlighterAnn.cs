@@ -17,7 +17,7 @@ namespace DalvaZo
 
          // Alpha 100 of 255 keeps the stroke translucent over the image; the width is PenWidth
          // pixels.
-         lineObj.Pen = new AnnPen(System.Drawing.Color.FromArgb(100, Color), new AnnLength((float)this.PenWidth, AnnUnit.Pixel));
+         lineObj.Pen = new AnnPen(System.Drawing.Color.FromArgb(100, Color), new AnnLength(this.PenWidth, AnnUnit.Pixel));
 
          container.Objects.Add(lineObj);
 

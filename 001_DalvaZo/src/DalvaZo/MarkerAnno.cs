@@ -20,13 +20,13 @@ namespace DalvaZo
          AnnPolygonObject markerObj = new AnnPolygonObject();
          int x = this.Ancor.X;
          int y = this.Ancor.Y;
-         markerObj.Points.Add(new AnnPoint((float)x, (float)y, AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(16 + x), (float)(6 + y), AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(11 + x), (float)(8.5 + y), AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(16 + x), (float)(12.5 + y), AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(12.5 + x), (float)(16 + y), AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(7.5 + x), (float)(11 + y), AnnUnit.Pixel));
-         markerObj.Points.Add(new AnnPoint((float)(5 + x), (float)(16 + y), AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint(x, y, AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint(16 + x, 6 + y, AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint(11 + x, (float)(8.5 + y), AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint(16 + x, (float)(12.5 + y), AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint((float)(12.5 + x), 16 + y, AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint((float)(7.5 + x), 11 + y, AnnUnit.Pixel));
+         markerObj.Points.Add(new AnnPoint(5 + x, 16 + y, AnnUnit.Pixel));
          // The outline is fully opaque, while the fill uses alpha 155 of 255 (about 61 %), so the
          // image shows through.
          markerObj.Pen = new AnnPen(System.Drawing.Color.FromArgb(255, Color), new AnnLength(1f, AnnUnit.Pixel));
@@ -42,11 +42,11 @@ namespace DalvaZo
          markerText.Font = new AnnFont(this.Font.FontFamily, new AnnLength(this.Font.Size, AnnUnit.Pixel), this.Font.Style);
          markerText.EdgeMargin = AnnLength.Empty;
          markerText.Alignment = StringAlignment.Near;
-         markerText.LineAlignment = StringAlignment.Near; ;
+         markerText.LineAlignment = StringAlignment.Near;
          markerText.TextRotate = AnnTextRotate.None;
          // The number starts at (13.5, 15) from the anchor, just past the polygon's lower-right
          // extent, in a 25×50 pixel box.
-         markerText.Bounds = new AnnRectangle((float)(x + 13.5), (float)(y + 15), 25, 50, AnnUnit.Pixel);
+         markerText.Bounds = new AnnRectangle((float)(x + 13.5), y + 15, 25, 50, AnnUnit.Pixel);
 
          AnnGroupObject markerGroup = new AnnGroupObject();
          markerGroup.Objects.Add(markerObj);

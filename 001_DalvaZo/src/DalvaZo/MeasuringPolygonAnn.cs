@@ -30,7 +30,7 @@ namespace DalvaZo
                 polygon.Points.Add(new AnnPoint(point));
             }
             
-            polygon.Pen = new AnnPen(Color.FromArgb(255, Color), new AnnLength((float)1, AnnUnit.Pixel));
+            polygon.Pen = new AnnPen(Color.FromArgb(255, Color), new AnnLength(1f, AnnUnit.Pixel));
             // An alpha of 20 keeps the fill faint, so the image stays visible under it.
             polygon.Brush = new AnnSolidBrush(Color.FromArgb(20, Color));
             polygon.FillMode = System.Drawing.Drawing2D.FillMode.Alternate;
@@ -66,7 +66,7 @@ namespace DalvaZo
             text.Text = totalSurfaceSize.ToString("###0.##") + " sq mm";
             text.TextColor = Color.FromArgb(255, Color);
             text.Brush = null;
-            text.Font = new AnnFont(Font.FontFamily, new AnnLength((float)Font.Size, AnnUnit.Pixel), Font.Style);
+            text.Font = new AnnFont(Font.FontFamily, new AnnLength(Font.Size, AnnUnit.Pixel), Font.Style);
             text.EdgeMargin = AnnLength.Empty;
             text.Alignment = StringAlignment.Near;
             text.LineAlignment = StringAlignment.Near;

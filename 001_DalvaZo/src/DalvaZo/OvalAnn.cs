@@ -66,7 +66,7 @@ namespace DalvaZo
          }
 
          AnnEllipseObject ellipse = new AnnEllipseObject();
-         ellipse.Pen = new AnnPen(System.Drawing.Color.FromArgb(255, Color), new AnnLength((float)this.PenWidth, AnnUnit.Pixel));
+         ellipse.Pen = new AnnPen(System.Drawing.Color.FromArgb(255, Color), new AnnLength(this.PenWidth, AnnUnit.Pixel));
          ellipse.Brush = null;
          ellipse.Bounds = new AnnRectangle(nAncorX, nAncorY, nWidth, nHeight, AnnUnit.Pixel);
 

@@ -22,7 +22,7 @@ namespace DalvaZo
             lineObj.Points.Add(new AnnPoint(point));
          }
 
-         lineObj.Pen = new AnnPen(System.Drawing.Color.FromArgb(255, Color), new AnnLength((float)this.PenWidth, AnnUnit.Pixel));
+         lineObj.Pen = new AnnPen(System.Drawing.Color.FromArgb(255, Color), new AnnLength(this.PenWidth, AnnUnit.Pixel));
 
          container.Objects.Add(lineObj);
 

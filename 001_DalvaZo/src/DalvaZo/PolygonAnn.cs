@@ -15,7 +15,7 @@ namespace DalvaZo
             {
                 polygon.Points.Add(new Leadtools.Annotations.AnnPoint(point));
             }
-            polygon.Pen = new Leadtools.Annotations.AnnPen(Color.FromArgb(255, Color), new Leadtools.Annotations.AnnLength((float)PenWidth, Leadtools.Annotations.AnnUnit.Pixel));
+            polygon.Pen = new Leadtools.Annotations.AnnPen(Color.FromArgb(255, Color), new Leadtools.Annotations.AnnLength(PenWidth, Leadtools.Annotations.AnnUnit.Pixel));
             polygon.Brush = null;
             polygon.FillMode = System.Drawing.Drawing2D.FillMode.Alternate;
             polygon.Closed = true;
