@@ -23,7 +23,6 @@ namespace DalvaZo
         protected override void MoveControlPoint(int controlPointIndex, AnnPoint pt)
         {
             // Moving a control point leaves the ellipse unchanged.
-            AnnEllipseObject annObj = EditObject as AnnEllipseObject;
         }
 
         /// <summary>

@@ -40,8 +40,7 @@ namespace DalvaZo
                 // The page is written as a JPEG to a fixed name in the Temp folder, so each call
                 // overwrites the file from the previous call.
                 _codecs.Save(img, path + @"\tempImg", Leadtools.RasterImageFormat.Jpeg, 24);
-                System.Drawing.Image retImg = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path + @"\tempImg")));
-                System.Drawing.Image result = retImg;
+                System.Drawing.Image result = System.Drawing.Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(path + @"\tempImg")));
                 img.Dispose();
                 if (WithAnn)
                 {

@@ -370,9 +370,9 @@ namespace DalvaZo
                 ia.ReadInAnnotations(Annotations, Doc.ABSAnnLocation);
 
             //Draw annotations
-            foreach (IAnnTool vv in Annotations)
+            foreach (IAnnTool tool in Annotations)
             {
-                vv.Bind(ref container);
+                tool.Bind(ref container);
             }
             this._userMode = AnnUserMode.Design;
             
@@ -413,9 +413,9 @@ namespace DalvaZo
                 ia.ReadInAnnotations(Annotations, AnnFileName);
 
             //Draw annotations
-            foreach (IAnnTool vv in Annotations)
+            foreach (IAnnTool tool in Annotations)
             {
-                vv.Bind(ref _container);
+                tool.Bind(ref _container);
             }
             _userMode = AnnUserMode.Design;
         }

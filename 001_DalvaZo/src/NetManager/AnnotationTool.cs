@@ -225,7 +225,7 @@ namespace NetManager
 				case FID_OBJPENWIDTH:
 					{
 						uint val = 0;
-						bool ret = sog.GetNumber(ref val);
+						sog.GetNumber(ref val);
 						PenWidth = val;
 					}
 					break;

@@ -55,7 +55,7 @@ namespace NetManager
                     {
                         case FID_POLYNUMPOINTS:
                             uint val = 0;
-                            bool ret = sog.GetNumber(ref val);
+                            sog.GetNumber(ref val);
                             // Values above 300 are clamped to 300. The point bytes themselves are
                             // not trimmed to match.
                             if (val <= MAX_POLYPOINTS)
