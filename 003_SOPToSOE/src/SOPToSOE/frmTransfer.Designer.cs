@@ -67,8 +67,8 @@ namespace SOPToSOE
             this.grpLogging = new System.Windows.Forms.GroupBox();
             this.rbLogOnlyErrors = new System.Windows.Forms.RadioButton();
             this.rbLogAll = new System.Windows.Forms.RadioButton();
-            this.textBox1 = new System.Windows.Forms.TextBox();
-            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.txtFolderStartPosition = new System.Windows.Forms.TextBox();
+            this.grpFolderStartPosition = new System.Windows.Forms.GroupBox();
             this.grpSOP.SuspendLayout();
             this.grpSOE.SuspendLayout();
             this.grpStatus.SuspendLayout();
@@ -77,7 +77,7 @@ namespace SOPToSOE
             this.grpDocPath.SuspendLayout();
             this.grpDocHandling.SuspendLayout();
             this.grpLogging.SuspendLayout();
-            this.groupBox1.SuspendLayout();
+            this.grpFolderStartPosition.SuspendLayout();
             this.SuspendLayout();
             // 
             // grpSOP
@@ -269,7 +269,7 @@ namespace SOPToSOE
             // 
             this.grpOptions.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.grpOptions.Controls.Add(this.groupBox1);
+            this.grpOptions.Controls.Add(this.grpFolderStartPosition);
             this.grpOptions.Controls.Add(this.grpDocTypes);
             this.grpOptions.Controls.Add(this.grpDocPath);
             this.grpOptions.Controls.Add(this.grpDocHandling);
@@ -420,23 +420,23 @@ namespace SOPToSOE
             this.rbLogAll.UseVisualStyleBackColor = true;
             this.rbLogAll.CheckedChanged += new System.EventHandler(this.rbLogAll_CheckedChanged);
             // 
-            // textBox1
+            // txtFolderStartPosition
             // 
-            this.textBox1.Location = new System.Drawing.Point(39, 17);
-            this.textBox1.Name = "textBox1";
-            this.textBox1.Size = new System.Drawing.Size(41, 20);
-            this.textBox1.TabIndex = 17;
+            this.txtFolderStartPosition.Location = new System.Drawing.Point(39, 17);
+            this.txtFolderStartPosition.Name = "txtFolderStartPosition";
+            this.txtFolderStartPosition.Size = new System.Drawing.Size(41, 20);
+            this.txtFolderStartPosition.TabIndex = 17;
             // 
-            // groupBox1
+            // grpFolderStartPosition
             // 
-            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top)));
-            this.groupBox1.Controls.Add(this.textBox1);
-            this.groupBox1.Location = new System.Drawing.Point(731, 16);
-            this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(118, 46);
-            this.groupBox1.TabIndex = 12;
-            this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Folder Start Position";
+            this.grpFolderStartPosition.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top)));
+            this.grpFolderStartPosition.Controls.Add(this.txtFolderStartPosition);
+            this.grpFolderStartPosition.Location = new System.Drawing.Point(731, 16);
+            this.grpFolderStartPosition.Name = "grpFolderStartPosition";
+            this.grpFolderStartPosition.Size = new System.Drawing.Size(118, 46);
+            this.grpFolderStartPosition.TabIndex = 12;
+            this.grpFolderStartPosition.TabStop = false;
+            this.grpFolderStartPosition.Text = "Folder Start Position";
             // 
             // frmTransfer
             // 
@@ -466,8 +466,8 @@ namespace SOPToSOE
             this.grpDocHandling.PerformLayout();
             this.grpLogging.ResumeLayout(false);
             this.grpLogging.PerformLayout();
-            this.groupBox1.ResumeLayout(false);
-            this.groupBox1.PerformLayout();
+            this.grpFolderStartPosition.ResumeLayout(false);
+            this.grpFolderStartPosition.PerformLayout();
             this.ResumeLayout(false);
 
         }
@@ -502,10 +502,10 @@ namespace SOPToSOE
         private System.Windows.Forms.GroupBox grpDocPath;
         private System.Windows.Forms.Button btnBrowse;
         private System.Windows.Forms.TextBox txtDocPath;
-        private System.Windows.Forms.TextBox textBox1;
+        private System.Windows.Forms.TextBox txtFolderStartPosition;
         private System.Windows.Forms.GroupBox grpDocTypes;
         private System.Windows.Forms.RadioButton rbDocsReport;
         private System.Windows.Forms.RadioButton rbDocsAll;
-        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox grpFolderStartPosition;
     }
 }

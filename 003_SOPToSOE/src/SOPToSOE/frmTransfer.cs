@@ -50,7 +50,7 @@ namespace SOPToSOE
             this.SOPUsername = this.txtSOPUsername.Text;
             this.SOPPassword = this.txtSOPPassword.Text;
             this.DocPath = this.txtDocPath.Text;
-            this.FolderStartPosition = this.textBox1.Text;
+            this.FolderStartPosition = this.txtFolderStartPosition.Text;
 
             // The timer starts before the worker so the duration covers login; later pauses
             // exclude time spent in dialogs.
