@@ -89,10 +89,10 @@ namespace SOPToSOE
                 }
                 // Each calibration value is the absolute magnification divided by the stored
                 // field. For example, a mag_power of -10 and a pxpermm of 4 give 10 / 4 = 2.5.
-                Pxerr = (double)MagPower / Helpers.SafeStringToDouble(document.GetField("pxerr").Trim());
-                Pxpermm = (double)MagPower / Helpers.SafeStringToDouble(document.GetField("pxpermm").Trim());
-                Pyerr = (double)MagPower / Helpers.SafeStringToDouble(document.GetField("pyerr").Trim());
-                Pypermm = (double)MagPower / Helpers.SafeStringToDouble(document.GetField("pypermm").Trim());
+                Pxerr = MagPower / Helpers.SafeStringToDouble(document.GetField("pxerr").Trim());
+                Pxpermm = MagPower / Helpers.SafeStringToDouble(document.GetField("pxpermm").Trim());
+                Pyerr = MagPower / Helpers.SafeStringToDouble(document.GetField("pyerr").Trim());
+                Pypermm = MagPower / Helpers.SafeStringToDouble(document.GetField("pypermm").Trim());
             }
         }
         #endregion

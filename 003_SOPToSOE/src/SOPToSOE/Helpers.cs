@@ -13,7 +13,7 @@ namespace SOPToSOE
             DateTime datetime;
             datetime = default(DateTime);
             // A failed parse leaves default(DateTime), which IsEmptyDate reports as empty.
-            var test = DateTime.TryParse(dt, out datetime);
+            DateTime.TryParse(dt, out datetime);
             
             return datetime;
         }

@@ -319,12 +319,12 @@ namespace SOPToSOE
                 if (CountFolders - FolderStartedAt > 0)
                 {
                     Console.WriteLine("ok");
-                    double totaltimeleft = (double)TotalFolders - (double)FolderStartedAt;
+                    double foldersToProcess = TotalFolders - FolderStartedAt;
                     // Projects total run time by scaling elapsed time by folders remaining over
                     // folders done, then subtracts the time already spent. For example, with
                     // TotalFolders 100, FolderStartedAt 0, CountFolders 25 and 60 seconds elapsed,
                     // the result is 100 / 25 * 60 - 60 = 180 seconds left.
-                    double secondsleft = ((double)totaltimeleft / ((double)CountFolders - (double)FolderStartedAt)) * (double)time.TotalSeconds - (double)time.TotalSeconds;
+                    double secondsleft = (foldersToProcess / (CountFolders - FolderStartedAt)) * time.TotalSeconds - time.TotalSeconds;
                     // The cast truncates fractional seconds, and the "c" format gives hh:mm:ss or
                     // d.hh:mm:ss.
                     System.TimeSpan newtime = new TimeSpan(0, 0, (int)secondsleft);

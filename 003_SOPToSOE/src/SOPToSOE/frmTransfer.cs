@@ -261,9 +261,7 @@ namespace SOPToSOE
                 // This runs on the background worker, so the dialog is shown by re-entering this
                 // method on the UI thread through Invoke. The site list is fetched once on each
                 // thread, and only the UI-thread list reaches the dialog.
-                int r = (int)Invoke(d);
-
-                return r;
+                return (int)Invoke(d);
             }
             else
             {
