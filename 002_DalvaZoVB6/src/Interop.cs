@@ -25,17 +25,17 @@ namespace DalvaZoVB6
 		{
 			try
 			{
-				DalvaZo.cDoc X = new DalvaZo.cDoc();
+				DalvaZo.cDoc doc = new DalvaZo.cDoc();
 
-				X.ABSLocation = ABSLocation;
-				X.mag_power = mag_power;
-				X.pxerr = pxerr;
-				X.pxpermm = pxpermm;
-				X.pyerr = pyerr;
-				X.pypermm = pypermm;
+				doc.ABSLocation = ABSLocation;
+				doc.mag_power = mag_power;
+				doc.pxerr = pxerr;
+				doc.pxpermm = pxpermm;
+				doc.pyerr = pyerr;
+				doc.pypermm = pypermm;
 
-				DalvaZo.Document D = new DalvaZo.Document(X);
-				using (System.Drawing.Image img = D.Open(true))
+				DalvaZo.Document document = new DalvaZo.Document(doc);
+				using (System.Drawing.Image img = document.Open(true))
 				{
 					if (CreateDirectoryIfDNE(exportToFile))
 					{
