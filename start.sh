@@ -9,7 +9,7 @@ set -euo pipefail
 root=$(cd "$(dirname "$0")" && pwd)
 work=${SOP_WORK:-/tmp/soptosoe}
 port=${SOE_PORT:-8085}
-dotnet build "$root/003_SOPToSOE/src/SOPToSOE.csproj" -nologo -v q
+dotnet build "$root/SOPToSOE/src/SOPToSOE.csproj" -nologo -v q
 dotnet build "$root/stubs/SOE/SOE.csproj" -nologo -v q
 rm -rf "$work/sop"
 mkdir -p "$work"
@@ -22,4 +22,4 @@ mono "$root/stubs/SOE/bin/Debug/net48/SOEServer.exe" "$port" "$work/soe" > "$wor
 soe=$!
 trap 'kill $soe' EXIT
 echo "SOE replacement: URL http://127.0.0.1:$port/ user admin password soe (log: $work/soe.log)"
-mono "$root/003_SOPToSOE/src/bin/Debug/net48/SOPToSOE.exe"
+mono "$root/SOPToSOE/src/bin/Debug/net48/SOPToSOE.exe"
