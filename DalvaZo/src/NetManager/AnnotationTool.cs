@@ -152,7 +152,7 @@ namespace NetManager
 			{
 				if (0 != sog.GoToNextField(ref key))
 					break; 
-                if (key == 0)
+                if (key == SOD_ENDOFSTREAM)
                     break;
                 // The high byte is compared with the category, so for example 32257 (0x7E01) masks
                 // to 32256 and is handed to the derived tool.
@@ -254,7 +254,7 @@ namespace NetManager
             ushort key = 0;
             if (0 != sog.GoToNextField(ref key))
                 return 0;
-            if (key == 0) // EOF
+            if (key == SOD_ENDOFSTREAM)
                 return 0;
             sog.LoadFieldData();
             if (key == SOD_BLOCKEND) 
