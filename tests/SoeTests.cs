@@ -121,15 +121,20 @@ namespace Tests
             Assert.Equal(new[] { "info one", "error one", "error two" }, File.ReadAllLines(Path.Combine(logFolder, "SOPToSOELog.txt")));
         }
 
-        [Fact]
-        public void RunWorkerCompleted_ReportsTheErrorThatStoppedTheTransfer()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RunWorkerCompleted_ReportsTheErrorThatStoppedTheTransfer(bool logFolderGone)
         {
             var form = new frmTransfer { gSF = SopData.Feedback(out TextBox status) };
             form.gSF.TimerStart();
+            if (logFolderGone) form.gSF.ChangeLogDirectoryPath(Path.Combine(Path.GetTempPath(), "sop-log-gone-" + Guid.NewGuid().ToString("N")));
+            typeof(frmTransfer).GetMethod("DisableInputs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null });
             typeof(frmTransfer).GetMethod("bw_RunWorkerCompleted", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form, new object[] { form.bw, new System.ComponentModel.RunWorkerCompletedEventArgs(null, new InvalidCastException("BIRTHDATE"), false) });
 
-            Assert.Contains("System.InvalidCastException: BIRTHDATE", status.Text);
+            Assert.True(form.Controls.Find("btnStartTransfer", true)[0].Enabled);
+            Assert.Equal(!logFolderGone, status.Text.Contains("System.InvalidCastException: BIRTHDATE"));
         }
     }
 }

@@ -911,9 +911,10 @@ namespace SOPToSOE
         /// </summary>
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Error != null) this.gSF.WriteStatus(e.Error.ToString(), StatusFeedback.LoggingType.Error);
             this.gSF.TimerStop();
             this.EnableInputs();
+            // The report writes the log file first; with the log folder gone there is nowhere to report to.
+            try { if (e.Error != null) this.gSF.WriteStatus(e.Error.ToString(), StatusFeedback.LoggingType.Error); } catch (IOException) { }
         }
 
         void bw_DoWork(object sender, DoWorkEventArgs e)
